@@ -292,7 +292,7 @@ namespace RendaLin.Anlaysis
             if (!(peaks[0] != 0 && peaks[1] != 0) || peaks[2] == 0)
                 return Spc.EnCalib_Quadratic;
 
-            var _fittingdata = DorvaDex.CurveFittingFactory.QuadraticFitting(
+            var _fittingdata = NcMath.CurveFittingFactory.QuadraticFitting(
               new AxisPoint()
               {
                   Y = engCalPointList[0, 0],

@@ -1,0 +1,9 @@
+namespace RendaLin.API.Interface
+{
+    public enum ConnectStatusEnum
+    {
+        NotConnected,
+        Searching,
+        Connected
+    }
+}

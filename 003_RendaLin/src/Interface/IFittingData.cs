@@ -1,0 +1,9 @@
+namespace RendaLin.Interface
+{
+    /// <summary>
+    /// Marks fitted curve data.
+    /// </summary>
+    public interface IFittingData
+    {
+    }
+}

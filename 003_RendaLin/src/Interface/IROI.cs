@@ -1,0 +1,9 @@
+namespace RendaLin.Interface
+{
+    /// <summary>
+    /// Marks a channel range.
+    /// </summary>
+    public interface IROI
+    {
+    }
+}
