@@ -8,6 +8,7 @@ using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Spectrum = HHNew.Database.Model.Spectrum;
 
 namespace HHNew.Database
 {
@@ -51,7 +52,7 @@ namespace HHNew.Database
             {
                 // This is already a full connection string with the "Data Source=" prefix. It
                 // always points at Database\SwLibrary.sql under the application base directory.
-                return @"Data Source=" + AppDomain.CurrentDomain.BaseDirectory + @"Database\SwLibrary.sql";
+                return @"Data Source=" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Database", "SwLibrary.sql");
             }
 
         }
@@ -264,7 +265,7 @@ namespace HHNew.Database
         {
             // Always writes to hh300.sql in the application's Database folder, whatever database
             // the other methods were given.
-            string path = AppDomain.CurrentDomain.BaseDirectory + @"Database\" + "hh300.sql";
+            string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Database", "hh300.sql");
             using (SQLiteConnection conn = new SQLiteConnection(@"Data Source=" + path))
             {
                 // Round-trip "o" format, for example "2020-03-04T05:06:07.0000000+09:00". This

@@ -38,7 +38,7 @@ namespace HHNew.Database.Model
         public string Class { get; set; }
 
         /// <summary>
-        /// The match is exact and case-sensitive, so "ind" or null maps to Unknown.
+        /// The match is exact and case-sensitive, so "ind" or null maps to UNK.
         /// </summary>
         public IsotopeClass IsoClassEnum
         {
@@ -55,7 +55,7 @@ namespace HHNew.Database.Model
                     case "SNM":
                         return IsotopeClass.SNM;
                     default:
-                        return IsotopeClass.Unknown;
+                        return IsotopeClass.UNK;
                 }
                 
             }

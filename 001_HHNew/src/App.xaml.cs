@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace HHNew
+{
+    public partial class App : Application
+    {
+    }
+}
