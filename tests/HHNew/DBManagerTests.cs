@@ -208,6 +208,31 @@ namespace Tests.HHNew
         }
 
         [Fact]
+        public void LoadEventDBList_KeepsAShortBackground()
+        {
+            var events = db.loadEventDBList(MakeEventDb(Db.NewFolder(), "4;5;6;"));
+
+            Assert.Equal(new[] { "#1", "#2" }, events.Select(e => e.EventNumber));
+            Assert.Equal(new double[] { 4, 5, 6 }, events[0].EventLogInfo.Background.Channel);
+        }
+
+        [Fact]
+        public void Coordinates_KeepLongitudeAndLatitudeApart()
+        {
+            var folder = Db.NewFolder();
+            var first = db.loadEventDBList(MakeEventDb(folder, "4;5;6;"))[0].EventLogInfo.EventInfo.Coordinates;
+            Assert.Equal(127.1, first.Longitude);
+            Assert.Equal(37.5, first.Latitude);
+
+            var file = Path.Combine(folder, "normal.sql");
+            Db.Exec(file, "create table normal(date TEXT, User TEXT, Location TEXT, Gamma TEXT, Neutron TEXT, Latitude TEXT, Longitude TEXT)");
+            Db.Exec(file, "insert into normal values (@p0, @p1, @p2, @p3, @p4, @p5, @p6)", "2019-11-11 00:00:01", "Kim", "Lab", "0.12", "3", "37.5", "127.1");
+            var point = db.getNormalDB("2019-11-11", file)[1].Coordinates;
+            Assert.Equal(127.1, point.Longitude);
+            Assert.Equal(37.5, point.Latitude);
+        }
+
+        [Fact]
         public void EventMediaGpsAndComment_AreReadAndWrittenById()
         {
             var folder = Db.NewFolder();

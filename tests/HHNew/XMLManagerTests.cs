@@ -87,6 +87,61 @@ namespace Tests.HHNew
         }
 
         [Fact]
+        public void EventLog_LoadKeepsTheInstrumentAndTimes()
+        {
+            var file = Path.Combine(Db.NewFolder(), "event.xml");
+            xml.saveEventLogXML(SampleLog(1024), file);
+
+            var info = xml.loadEventLogXML(file).EventInfo;
+
+            Assert.Equal("RenvaRo Corp.", info.Manufacture);
+            Assert.Equal("HH300", info.InstrumentModel);
+            Assert.Equal("SN100", info.InstrumentID);
+            Assert.Equal(new DateTime(2020, 1, 2, 3, 4, 5), info.DateTime);
+            Assert.Equal(58, info.LiveTime);
+            Assert.Equal(60, info.RealTime);
+            Assert.Equal(127.1, info.Coordinates.Longitude);
+        }
+
+        [Fact]
+        public void N42_StartTimesCarryAParsableOffset()
+        {
+            var file = Path.Combine(Db.NewFolder(), "event.xml");
+            xml.saveEventLogXML(SampleLog(4), file);
+            var content = new XmlDocument();
+            content.LoadXml(xml.getXMLContent(SampleLog(4)));
+
+            // The N42 model of RadresponderDialog reads what saveEventLogXML wrote.
+            RadresponderDialog.Database.Model.RadInstrumentData data;
+            using (var reader = File.OpenRead(file))
+                data = (RadresponderDialog.Database.Model.RadInstrumentData)new System.Xml.Serialization.XmlSerializer(typeof(RadresponderDialog.Database.Model.RadInstrumentData)).Deserialize(reader);
+
+            Assert.Equal("SN100", data.RadInstrumentInformation.RadInstrumentIdentifier);
+            Assert.Equal(new DateTime(2020, 1, 2, 3, 4, 5), data.RadMeasurement[0].StartDateTime.ToLocalTime());
+            Assert.Equal(new DateTime(2020, 1, 1, 10, 0, 0), data.RadMeasurement[1].StartDateTime.ToLocalTime());
+            Assert.Equal("0 1 2 3 ", data.RadMeasurement[0].Spectrum.ChannelData);
+            Assert.Equal("Cs-137", data.AnalysisResults.NuclideAnalysisResults.Nuclide.Single().NuclideName);
+            foreach (XmlNode start in content.GetElementsByTagName("StartDateTime"))
+                Assert.Matches(@"^2020-01-0\dT\d\d:\d\d:\d\d[+-]\d\d:00$", start.InnerText);
+        }
+
+        [Fact]
+        public void SystemData_DefaultFileHasTheFormTheLoaderReads()
+        {
+            Assert.Equal("NaI_3x3", xml.loadRecalibrationData().Crystal);
+
+            var doc = new XmlDocument();
+            doc.Load("SystemData.xml");
+            Assert.Equal("10", doc.SelectSingleNode("/Setting/Program/IncrementTime").InnerText);
+            Assert.Equal("1000", doc.SelectSingleNode("/Setting/Program/IncrementCount").InnerText);
+            var radresponder = doc.SelectNodes("/Setting/Program/Radresponder");
+            Assert.Equal(1, radresponder.Count);
+            Assert.Equal("RenvaRo", radresponder[0].Attributes["Sponsor"].Value);
+            Assert.Equal("Testing/Training", radresponder[0].Attributes["value"].Value);
+            Assert.Equal("ANSI15_NAI", xml.loadRecalibrationData().Library);
+        }
+
+        [Fact]
         public void EventLog_WithoutCalibrationLoadsAsNull()
         {
             var file = Path.Combine(Db.NewFolder(), "event.xml");

@@ -70,18 +70,24 @@ namespace HHNew.Database
                 languageNode.InnerText = "English";
                 XmlNode unitNode = document.CreateElement("Unit");
                 unitNode.InnerText = "uSv/h";
-                XmlNode trainingRadresponderNode = document.CreateElement("Radresponder");
-                trainingRadresponderNode.InnerText = "Testing/Training";
-                XmlNode companyRadresponderNode = document.CreateElement("Radresponder");
-                companyRadresponderNode.InnerText = "RenvaRo";
+                // One Radresponder element with the Sponsor and value attributes, as the loader
+                // reads it.
+                XmlNode radresponderNode = document.CreateElement("Radresponder");
+                XmlAttribute sponsorAttribute = document.CreateAttribute("Sponsor");
+                sponsorAttribute.Value = "RenvaRo";
+                XmlAttribute valueAttribute = document.CreateAttribute("value");
+                valueAttribute.Value = "Testing/Training";
+                radresponderNode.Attributes.Append(sponsorAttribute);
+                radresponderNode.Attributes.Append(valueAttribute);
                 presetNode.AppendChild(timeNode);
                 presetNode.AppendChild(countNode);
                 programNode.AppendChild(presetNode);
+                programNode.AppendChild(incrementTimeNode);
+                programNode.AppendChild(incrementCountNode);
                 programNode.AppendChild(passwordNode);
                 programNode.AppendChild(languageNode);
                 programNode.AppendChild(unitNode);
-                programNode.AppendChild(trainingRadresponderNode);
-                programNode.AppendChild(companyRadresponderNode);
+                programNode.AppendChild(radresponderNode);
                 XmlNode recalibrationNode = document.CreateElement("Recalibration");
                 XmlNode libraryNode = document.CreateElement("Library");
                 libraryNode.InnerText = "ANSI15_NAI";
@@ -367,14 +373,17 @@ namespace HHNew.Database
                 if (instrumentInfoNode["RadInstrumentManufacturerName"] != null)
                 {
                     manufacturer = instrumentInfoNode["RadInstrumentManufacturerName"].InnerText;
+                    log.EventInfo.Manufacture = manufacturer;
                 }
                 if (instrumentInfoNode["RadInstrumentModelName"] != null)
                 {
                     modelName = instrumentInfoNode["RadInstrumentModelName"].InnerText;
+                    log.EventInfo.InstrumentModel = modelName;
                 }
                 if (instrumentInfoNode["RadInstrumentIdentifier"] != null)
                 {
                     instrumentId = instrumentInfoNode["RadInstrumentIdentifier"].InnerText;
+                    log.EventInfo.InstrumentID = instrumentId;
                 }
                 foreach (XmlNode measurementNode in rootNode.ChildNodes)
                 {
@@ -410,6 +419,7 @@ namespace HHNew.Database
                     if (foregroundNode["StartDateTime"] != null)
                     {
                         startDateTime = foregroundNode["StartDateTime"].InnerText;
+                        log.EventInfo.DateTime = Convert.ToDateTime(startDateTime);
                     }
                     if (foregroundNode["RealTimeDuration"] != null)
                     {
@@ -419,6 +429,7 @@ namespace HHNew.Database
                         // handled.
                         realTime = realTime.Replace("PT", "");
                         realTime = realTime.Replace("S", "");
+                        log.EventInfo.RealTime = Convert.ToDouble(realTime);
                     }
                     XmlNode spectrumNode = foregroundNode["Spectrum"];
                     // A foreground measurement without a Spectrum element throws here, and the
@@ -428,6 +439,7 @@ namespace HHNew.Database
                         liveTime = spectrumNode["LiveTimeDuration"].InnerText;
                         liveTime = liveTime.Replace("PT", "");
                         liveTime = liveTime.Replace("S", "");
+                        log.EventInfo.LiveTime = Convert.ToDouble(liveTime);
                     }
                     if (spectrumNode["ChannelData"] != null)
                     {
@@ -610,10 +622,10 @@ namespace HHNew.Database
             try
             {
                 // Only whole hours of the local offset are written, so minutes are dropped. For
-                // example, +9 h gives "+09:00", and −5 h formats as "-05:00".
+                // example, +9 h gives "+09:00", 0 gives "+00:00", and −5 h formats as "-05:00".
                 TimeSpan utcOffset = TimeZoneInfo.Local.GetUtcOffset(DateTime.UtcNow);
                 string offsetText = "";
-                if (utcOffset.Hours > 0)
+                if (utcOffset.Hours >= 0)
                 {
                     offsetText = string.Format("+{0:00}:00", utcOffset.Hours);
                 }
@@ -884,7 +896,7 @@ namespace HHNew.Database
         {
             TimeSpan utcOffset = TimeZoneInfo.Local.GetUtcOffset(DateTime.UtcNow);
             string offsetText = "";
-            if (utcOffset.Hours > 0)
+            if (utcOffset.Hours >= 0)
             {
                 offsetText = string.Format("+{0:00}:00", utcOffset.Hours);
             }

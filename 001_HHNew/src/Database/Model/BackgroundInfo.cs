@@ -38,7 +38,7 @@ namespace HHNew.Database.Model
         {
             // Allocates the buffer before Channel is assigned below. Input shorter than 1024 is
             // copied element by element, so a buffer must already exist.
-            Channel = new double[chArr.Length];
+            _channel = new double[chArr.Length];
 
             if (date == null || date.Equals(""))
             {

@@ -25,7 +25,7 @@ namespace HHNew.Database.Model
             }
             else
             {
-                this.Longitude = System.Convert.ToDouble(lat);
+                this.Longitude = System.Convert.ToDouble(lon);
             }
             if (lat == "")
             {
@@ -33,7 +33,7 @@ namespace HHNew.Database.Model
             }
             else
             {
-                this.Latitude = System.Convert.ToDouble(lon);
+                this.Latitude = System.Convert.ToDouble(lat);
             }
         }
 

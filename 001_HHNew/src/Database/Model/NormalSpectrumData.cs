@@ -55,7 +55,7 @@ namespace HHNew.Database.Model
             // time. A label that does not parse throws FormatException.
             DateTime = System.DateTime.Parse(label);
             Time = time;
-            this.Coordinates = new Coordinates(latitude, longitude);
+            this.Coordinates = new Coordinates(longitude, latitude);
         }
 
         public NormalDBDataValueItem(double value1, double value2, string user, string location, string date, string time, string latitude, string longitude)
