@@ -104,9 +104,9 @@ namespace IsoLibTransferMTP
                 //Transfer new
                 {
                 	// The library script sits in the parent of the MTP_Transfer folder; replacing
-                	// that trailing folder name turns the base directory into the script's path,
-                	// so this only works when the tool runs from a folder named MTP_Transfer.
-                	String sourceTransferFragment = AppDomain.CurrentDomain.BaseDirectory.Replace("MTP_Transfer\\", "SwLibrary.sql");
+                	// that trailing folder name and its separator turns the base directory into
+                	// the script's path, so the tool runs from a folder named MTP_Transfer.
+                	String sourceTransferFragment = AppDomain.CurrentDomain.BaseDirectory.Replace("MTP_Transfer" + Path.DirectorySeparatorChar, "SwLibrary.sql");
                 	String destTransferFragment   = AppDomain.CurrentDomain.BaseDirectory + "SwLibrary.sql";
                 	
                 	// The script is copied next to the executable first and sent from there, then
@@ -116,7 +116,7 @@ namespace IsoLibTransferMTP
                 	System.IO.File.Delete( destTransferFragment );
                 	
                 	//Transfer Ver
-                	destTransferFragment = AppDomain.CurrentDomain.BaseDirectory.Replace("MTP_Transfer\\", "DB_Version.txt");
+                	destTransferFragment = AppDomain.CurrentDomain.BaseDirectory.Replace("MTP_Transfer" + Path.DirectorySeparatorChar, "DB_Version.txt");
                 	device.TransferContentToDevice( destTransferFragment, nPSDLib.Id );
                 	
                 	//Transfer HelpVideo
@@ -124,7 +124,7 @@ namespace IsoLibTransferMTP
                 	{	
                 		// Help videos are optional; a missing HelpVideo folder or a failed video
                 		// transfer is ignored and still reports success.
-                		string[] filePath = Directory.GetFiles( AppDomain.CurrentDomain.BaseDirectory.Replace("MTP_Transfer\\", "HelpVideo") );
+                		string[] filePath = Directory.GetFiles( AppDomain.CurrentDomain.BaseDirectory.Replace("MTP_Transfer" + Path.DirectorySeparatorChar, "HelpVideo") );
 		                for (int i = 0; i < filePath.Length; i++)
 		                {
 		                    device.TransferContentToDevice( filePath[i], nPSDLib.Id );
