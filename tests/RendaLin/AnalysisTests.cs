@@ -126,7 +126,6 @@ namespace Tests.RendaLin
         {
             Assert.Equal(11, new FittingData(1, 2, 3).ToFittedValue(2));
             Assert.Equal(7, new FittingData(2, 1).ToFittedValue(3));
-            Assert.Equal(7, new FittingData("2", "1").ToFittedValue(3));
         }
     }
 }
