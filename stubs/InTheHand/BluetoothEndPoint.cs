@@ -1,4 +1,5 @@
-// Stand-in for 32feet.NET: an address and a service id; the port alone picks the device.
+// Stand-in for 32feet.NET: an address and a service id; the port alone picks the device, so the
+// service id is not kept.
 using System;
 using InTheHand.Net.Bluetooth;
 
@@ -9,10 +10,8 @@ namespace InTheHand.Net
         public BluetoothEndPoint(BluetoothAddress address, Guid service)
         {
             Address = address;
-            Service = service;
         }
 
         public BluetoothAddress Address { get; private set; }
-        public Guid Service { get; private set; }
     }
 }
