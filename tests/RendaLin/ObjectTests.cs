@@ -45,9 +45,19 @@ namespace Tests.RendaLin
 
             Assert.Equal("0.250uSv/h", iso.SvToString(250, true, true));
             Assert.Equal("50.00rem/h", iso.SvToString(500, false, false));
+            Assert.Equal("1.00Sv/h", iso.SvToString(1e9, true, true));
+            Assert.Equal("1.00Sv/h", iso.SvToString(1e9, false, true));
             Assert.Equal(IsotopeClass.MED, iso.IsoClassEnum);
             iso.Class = "med";
             Assert.Equal(IsotopeClass.UNK, iso.IsoClassEnum);
+
+            var co = new Isotope { IsoName = "Co-60", DoseRate = 12.5, Class = "IND" };
+            co.Peaks.Add(new NcPeak(1173.2, 99.85));
+            var copy = (Isotope)co.Clone();
+            Assert.Equal(("Co-60", 12.5, IsotopeClass.IND), (copy.IsoName, copy.DoseRate, copy.IsoClassEnum));
+            Assert.NotSame(co.Peaks, copy.Peaks);
+            Assert.NotSame(co.Peaks[0], copy.Peaks[0]);
+            Assert.Equal(1173.2, Assert.Single(copy.Peaks).Energy);
         }
 
         [Fact]

@@ -10,6 +10,7 @@ namespace RendaLin.Object
     /// Holds one nuclide's identification result. Dose rate is stored in nSv/h and formatted
     /// through SvToString.
     /// </summary>
+    [Serializable]
     public class Isotope : ICloneable
     {
         private bool _isCheck = false;
@@ -262,7 +263,7 @@ namespace RendaLin.Object
                     result = nSv * 1E-6;
                     doseUnit = "mSv/h";
                 }
-                else if (nSv > Math.Pow(10, 9))
+                else if (nSv >= Math.Pow(10, 9))
                 {
                     result = nSv * 1E-9;
                     doseUnit = "Sv/h";
@@ -285,7 +286,7 @@ namespace RendaLin.Object
                     result = nSv * 1E-6;
                     doseUnit = "mSv/h";
                 }
-                else if (nSv > Math.Pow(10, 9))
+                else if (nSv >= Math.Pow(10, 9))
                 {
                     result = nSv * 1E-9;
                     doseUnit = "Sv/h";
