@@ -171,15 +171,15 @@ namespace HHNew
         // Recalibration값 저장 하면서 메모리에도 저장
         public bool saveRecalibration(RecalibrationSetting Data)
         {
-            // On success only the crystal and library values are copied into the loaded settings;
-            // the other recalibration fields stay as they were in memory.
-            if (XmlMgr.updateSystemDataXML(Data))
+            // A failed write is attempted a second time. On success only the crystal and library
+            // values are copied into the loaded settings; the other recalibration fields stay as
+            // they were in memory.
+            if (XmlMgr.updateSystemDataXML(Data) || XmlMgr.updateSystemDataXML(Data))
             {
                 SetSystemSettingInfo(Data);
                 return true;
             }
-                // On failure the write is attempted a second time and that result is returned.
-                return XmlMgr.updateSystemDataXML(Data);
+            return false;
         }
         // Recalibration의 Information 저장
         public void SetSystemSettingInfo(RecalibrationSetting Data)
@@ -216,7 +216,7 @@ namespace HHNew
                     data.ForEach((t) => {
                         // Entry name is built from the event id and timestamp; two events sharing
                         // both values give duplicate entry names.
-                        using (var entryStream = archive.CreateEntry(String.Format("Event{0}_{1}.xml",t.EventInfo.Event_ID,t.EventInfo.DateTime.ToString("yyyy-MM-dd-HH:mm:ss"))).Open())
+                        using (var entryStream = archive.CreateEntry(String.Format("Event{0}_{1}.xml",t.EventInfo.Event_ID,t.EventInfo.DateTime.ToString("yyyy-MM-dd-HH-mm-ss"))).Open())
                         using (var streamWriter = new StreamWriter(entryStream))
                         {
                             streamWriter.Write(XmlMgr.getXMLContent(t));

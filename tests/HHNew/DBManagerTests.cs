@@ -94,6 +94,10 @@ namespace Tests.HHNew
             Assert.Equal("fission product", cs.Comment);
             Assert.Same(cs, db.GetIsotope("ANSI15_NAI", "Cs-137"));
 
+            // A later caller of the shared manager finds the loaded library.
+            Document.CreateObjectDocument();
+            Assert.Same(cs, DBManager.GetInstance().GetIsotope("ANSI15_NAI", "Cs-137"));
+
             // An empty name falls back to ANSI15_CLLBC.
             Assert.Equal("K-40", db.getIsotopesFromList("").Single().IsoName);
         }
@@ -147,7 +151,7 @@ namespace Tests.HHNew
             Db.MakeLibrary();
             DBManager.CrystalList = db.getCrystalInfoFromDB();
 
-            var crystal = db.getCrystalInfoFromList("NaI_3x3");
+            var crystal = DBManager.GetInstance().getCrystalInfoFromList("NaI_3x3");
             Assert.Equal(12, crystal.Crystal_Number);
             Assert.Equal(new[] { 0.5, 1.2 }, crystal.FWHM);
             Assert.Equal(new double[] { 1, 2, 3, 4, 5 }, crystal.Efficiency_Coefficent);
@@ -208,6 +212,42 @@ namespace Tests.HHNew
         }
 
         [Fact]
+        public void LoadEventDBList_ReadsTheJoinedLayout()
+        {
+            var file = Path.Combine(Db.NewFolder(), "EventDB.sql");
+            Db.MakeBackgroundAndCalibration(file);
+            Db.Exec(file, "create table Event(event_id INTEGER, instrumentModel TEXT, location TEXT, dateBegin TEXT, dateFinish TEXT, liveTime TEXT, realTime TEXT, avgGamma TEXT, maxGamma TEXT, avgNeutron TEXT, maxNeutron TEXT, detector TEXT, user TEXT, spectrum TEXT, comment TEXT, calibration_date_calibration TEXT, background_date_background TEXT)");
+            Db.Exec(file, "create table identification(event_id_event INTEGER, isotope TEXT, confidence_level TEXT, doserate TEXT, class TEXT)");
+            Db.Exec(file, "create table gps(event_id_event INTEGER, longitude TEXT, latitude TEXT)");
+            Db.Exec(file, "create table media(event_id_event INTEGER, filePath TEXT)");
+            Db.Exec(file, "insert into Event values (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12, @p13, @p14, @p15, @p16)",
+                4, "SN200", "Gate", "2021-3-4T5:6:7", "2021-3-4T5:7:7", "58", "60", "0.5 uSv/h", "0.7 uSv/h", "2 cps", "3 cps", "NaI_3x3", "Park", "1;2;3;", "",
+                "2020-02-01T10:00:00", "2020-02-01 10:00:00");
+            Db.Exec(file, "insert into identification values (@p0, @p1, @p2, @p3, @p4)", 4, "Cs-137", "87.5%", "0.2 uSv/h", "IND");
+            Db.Exec(file, "insert into identification values (@p0, @p1, @p2, @p3, @p4)", 4, "K-40", "50%", "10 urem/h", "NORM");
+            Db.Exec(file, "insert into gps values (@p0, @p1, @p2)", 4, "127.1", "37.5");
+
+            var log = db.loadEventDBList(file).Single().EventLogInfo;
+
+            Assert.Equal(4, log.EventInfo.Event_ID);
+            Assert.Equal("SN200", log.EventInfo.InstrumentID);
+            Assert.Equal("Park", log.EventInfo.UserName);
+            Assert.Equal(new DateTime(2021, 3, 4, 5, 6, 7), log.EventInfo.DateTime);
+            Assert.Equal(60, log.EventInfo.RealTime);
+            Assert.Equal(58, log.EventInfo.LiveTime);
+            Assert.Equal(500, log.SpectrumInfo.AvgGamma, 9);
+            Assert.Equal(3, log.SpectrumInfo.MaxNeutron);
+            Assert.Equal(new double[] { 1, 2, 3 }, log.Spectrum.Channel);
+            Assert.Equal(new[] { "Cs-137", "K-40" }, log.FoundIsotopes.Select(i => i.FullName));
+            Assert.Equal(new[] { 200, 100.0 }, log.FoundIsotopes.Select(i => Math.Round(i.Doserate, 9)));
+            Assert.Equal(IsotopeClass.NORM, log.FoundIsotopes[1].IsoClassEnum);
+            Assert.Equal(new[] { 0.002, 3, 6 }, log.Calibration.EnCoeff);
+            Assert.Equal(60, log.Background.AcqTime);
+            Assert.Equal(new double[] { 4, 5, 6 }, log.Background.Channel);
+            Assert.Equal(127.1, log.EventInfo.Coordinates.Longitude);
+        }
+
+        [Fact]
         public void LoadEventDBList_KeepsAShortBackground()
         {
             var events = db.loadEventDBList(MakeEventDb(Db.NewFolder(), "4;5;6;"));
@@ -258,6 +298,11 @@ namespace Tests.HHNew
                 conn.Open();
                 Assert.Equal("it's checked", new System.Data.SQLite.SQLiteCommand("select comment from event", conn).ExecuteScalar());
             }
+
+            // The flat layout keys its events by _id.
+            var flat = MakeEventDb(Db.NewFolder(), "");
+            db.updateEventComment(flat, 2, "checked");
+            Assert.Equal("checked", db.loadEventDBList(flat)[1].EventLogInfo.EventInfo.Comment);
         }
 
         [Fact]

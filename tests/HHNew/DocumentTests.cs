@@ -36,9 +36,9 @@ namespace Tests.HHNew
 
             using (var archive = ZipFile.OpenRead(zip))
             {
-                Assert.Equal(new[] { "Event7_2020-01-02-03:04:05.xml", "Event8_2020-01-02-03:04:05.xml" }, archive.Entries.Select(e => e.FullName));
+                Assert.Equal(new[] { "Event7_2020-01-02-03-04-05.xml", "Event8_2020-01-02-03-04-05.xml" }, archive.Entries.Select(e => e.FullName));
                 using (var reader = new StreamReader(archive.Entries[0].Open()))
-                    Assert.Contains("<ChannelData>0 1 2 3 </ChannelData>", reader.ReadToEnd());
+                    Assert.Contains("<ChannelData>0 1 2 3</ChannelData>", reader.ReadToEnd());
             }
         }
 

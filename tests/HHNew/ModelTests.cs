@@ -22,8 +22,8 @@ namespace Tests.HHNew
             Assert.Equal("661.7;85.1;", strings.getIsotopePeakString(peaks, NcEnumList.IsotopePeakMajority.Major));
             Assert.Equal("32;5.6;", strings.getIsotopePeakString(peaks, NcEnumList.IsotopePeakMajority.Minor));
             Assert.Equal(new double[] { 1, 2 }, strings.StringToDoubleArrBySplit("1;2;", ';', 1024));
-            Assert.Equal("1;2;", strings.ArrToSemiColonString(new double[] { 1, 2 }));
-            Assert.Equal("3 2 1 ", strings.ArrToSpaceStringReverse(new double[] { 1, 2, 3 }, 3));
+            Assert.Equal("1;2", strings.ArrToSemiColonString(new double[] { 1, 2 }));
+            Assert.Equal("3 2 1", strings.ArrToSpaceStringReverse(new double[] { 1, 2, 3 }, 3));
             Assert.Equal("b.xml", strings.getFileName(@"C:\a\b.xml"));
             Assert.Equal("b.xml", strings.getFileName("b.xml"));
             Assert.Throws<FormatException>(() => strings.StringToDoubleArrBySplit("", ';'));
@@ -37,6 +37,10 @@ namespace Tests.HHNew
             Assert.Equal(new DateTime(2020, 1, 2, 3, 4, 5, 250), bg.Date);
             Assert.Equal(10, bg.AcqTime);
             Assert.Equal(9, bg.LiveTime);
+
+            // A short spectrum is copied into a buffer of its own length.
+            Assert.Equal(new double[] { 1, 2 }, new BackgroundInfo(new DateTime(2020, 1, 2), new double[] { 1, 2 }, "10", "9").Channel);
+            Assert.Equal(new double[] { 1, 2 }, new BackgroundInfo(new double[] { 1, 2 }, 10).Channel);
         }
 
         [Fact]
@@ -65,7 +69,7 @@ namespace Tests.HHNew
             var packet = new HHNewPacketData(1024);
 
             packet.SetProbleValue(10);
-            Assert.Equal(5, packet.Probe);
+            Assert.Equal(10, packet.Probe);
             packet.SetProbleValue(20);
             packet.SetProbleValue(30);
             Assert.Equal(25, packet.Probe);

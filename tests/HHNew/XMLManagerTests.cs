@@ -119,7 +119,7 @@ namespace Tests.HHNew
             Assert.Equal("SN100", data.RadInstrumentInformation.RadInstrumentIdentifier);
             Assert.Equal(new DateTime(2020, 1, 2, 3, 4, 5), data.RadMeasurement[0].StartDateTime.ToLocalTime());
             Assert.Equal(new DateTime(2020, 1, 1, 10, 0, 0), data.RadMeasurement[1].StartDateTime.ToLocalTime());
-            Assert.Equal("0 1 2 3 ", data.RadMeasurement[0].Spectrum.ChannelData);
+            Assert.Equal("0 1 2 3", data.RadMeasurement[0].Spectrum.ChannelData);
             Assert.Equal("Cs-137", data.AnalysisResults.NuclideAnalysisResults.Nuclide.Single().NuclideName);
             foreach (XmlNode start in content.GetElementsByTagName("StartDateTime"))
                 Assert.Matches(@"^2020-01-0\dT\d\d:\d\d:\d\d[+-]\d\d:00$", start.InnerText);
@@ -166,8 +166,8 @@ namespace Tests.HHNew
 
             Assert.Equal("SAM950", doc.SelectSingleNode("/n:RadInstrumentData/n:RadInstrumentDataCreatorName", ns).InnerText);
             Assert.Equal("SN100", doc.SelectSingleNode("//n:RadInstrumentIdentifier", ns).InnerText);
-            Assert.Equal("5 2 0.001 ", doc.SelectSingleNode("//n:CoefficientValues", ns).InnerText);
-            Assert.Equal("0 1 2 3 ", doc.SelectSingleNode("//n:RadMeasurement[n:MeasurementClassCode='Foreground']/n:Spectrum/n:ChannelData", ns).InnerText);
+            Assert.Equal("5 2 0.001", doc.SelectSingleNode("//n:CoefficientValues", ns).InnerText);
+            Assert.Equal("0 1 2 3", doc.SelectSingleNode("//n:RadMeasurement[n:MeasurementClassCode='Foreground']/n:Spectrum/n:ChannelData", ns).InnerText);
             Assert.Equal("0.12", doc.SelectSingleNode("//n:DoseRateValue", ns).InnerText);
             Assert.Equal("IND", doc.SelectSingleNode("//n:NuclideCategoryDescription", ns).InnerText);
         }

@@ -32,13 +32,13 @@ namespace HHNew.Database
         }
 
         /// <summary>
-        /// Each call builds a new DBManager through CreateObjectDBManager, so any earlier
-        /// SWLibraryList or CrystalList contents are discarded. Callers that need the library must
-        /// load it again after calling this.
+        /// Builds the DBManager on the first call only, so a loaded SWLibraryList or CrystalList
+        /// stays for later callers.
         /// </summary>
         public static DBManager GetInstance()
         {
-            CreateObjectDBManager();
+            if (instance == null)
+                CreateObjectDBManager();
             return instance;
         }
 
@@ -218,11 +218,12 @@ namespace HHNew.Database
                 conn.Open();
 
                 // The four deletes run as separate statements with no transaction. If a later one
-                // fails, the earlier deletes stay applied.
-                new SQLiteCommand(strQueryEvent, conn).ExecuteReader();
-                new SQLiteCommand(strQueryIdent, conn).ExecuteReader();
-                new SQLiteCommand(strQueryCalib, conn).ExecuteReader();
-                new SQLiteCommand(strQueryBg, conn).ExecuteReader();
+                // fails, the earlier deletes stay applied. Each command is disposed so no
+                // statement keeps the file open.
+                using (SQLiteCommand command = new SQLiteCommand(strQueryEvent, conn)) command.ExecuteNonQuery();
+                using (SQLiteCommand command = new SQLiteCommand(strQueryIdent, conn)) command.ExecuteNonQuery();
+                using (SQLiteCommand command = new SQLiteCommand(strQueryCalib, conn)) command.ExecuteNonQuery();
+                using (SQLiteCommand command = new SQLiteCommand(strQueryBg, conn)) command.ExecuteNonQuery();
             }
         }
 
@@ -741,6 +742,7 @@ namespace HHNew.Database
             {
                 connection.Open();
                 SQLiteDataReader reader;
+                bool joined = false;
                 try {
                     SQLiteCommand command = new SQLiteCommand(strQuery, connection);
                         // The first query expects the flat hh300.sql Event layout. If a column or
@@ -763,6 +765,7 @@ namespace HHNew.Database
                     try {
                         SQLiteCommand command = new SQLiteCommand(strQuery, connection);
                         reader = command.ExecuteReader();
+                        joined = true;
                     }
                     catch (Exception)
                     {
@@ -770,8 +773,8 @@ namespace HHNew.Database
                         return null;
                     }
                 }
-                // Fields below are read by the first layout's column names. Any row whose field
-                // cannot be read or parsed is skipped silently by the catch around it.
+                // Fields below are read by the column names of the layout that ran. Any row whose
+                // field cannot be read or parsed is skipped silently by the catch around it.
                 while (reader.Read())
                 {
                     try
@@ -781,31 +784,31 @@ namespace HHNew.Database
                         EventLog _EventLog = new EventLog();
 
                         Spectrum _Spectrum = new Spectrum();
-                        _Spectrum.Channel = StringMgr.StringToDoubleArrBySplit(reader["spectrumview"].ToString(), ';', Document.GetInstance().CHANNELSIZE_3MeV); // spectrumview
+                        _Spectrum.Channel = StringMgr.StringToDoubleArrBySplit(reader[joined ? "spectrum" : "spectrumview"].ToString(), ';', Document.GetInstance().CHANNELSIZE_3MeV); // spectrumview
 
                         SpectrumInfo _SpectrumInfo = new SpectrumInfo();
 
                         //Spectrum Summary
-                        string[] gamma = reader["avg_Gamma"].ToString().Split(' ');
+                        string[] gamma = reader[joined ? "avgGamma" : "avg_Gamma"].ToString().Split(' ');
                         // A value in "urem/h" is scaled by 0.01 * 1000, so "50 urem/h" gives 500.
                         // Any other unit is scaled by 1000 only, so "0.5" gives 500. The text must
                         // contain a space before the unit, or gamma[1] throws.
                         if (gamma[1].Equals("urem/h"))
                         {
                             _SpectrumInfo.AvgGamma = (Convert.ToDouble(gamma[0]) * 0.01) * 1000;
-                            string[] gammaMax = reader["max_Gamma"].ToString().Split(' ');
+                            string[] gammaMax = reader[joined ? "maxGamma" : "max_Gamma"].ToString().Split(' ');
                             _SpectrumInfo.MaxGamma = (Convert.ToDouble(gammaMax[0]) * 0.01) * 1000;
                         }
                         else
                         {
                             _SpectrumInfo.AvgGamma = Convert.ToDouble(gamma[0]) * 1000;
-                            string[] gammaMax = reader["max_Gamma"].ToString().Split(' ');
+                            string[] gammaMax = reader[joined ? "maxGamma" : "max_Gamma"].ToString().Split(' ');
                             _SpectrumInfo.MaxGamma = Convert.ToDouble(gammaMax[0]) * 1000;
                         }
 
                         // The non-short-circuit '|' evaluates both reads. If either neutron value
                         // is "NA", both average and maximum become 0.
-                        if (reader["avg_Neutron"].ToString().Equals("NA") | reader["min_Neutron"].ToString().Equals("NA"))
+                        if (reader[joined ? "avgNeutron" : "avg_Neutron"].ToString().Equals("NA") | reader[joined ? "maxNeutron" : "min_Neutron"].ToString().Equals("NA"))
                         {
                             _SpectrumInfo.AvgNeutron = 0;
                             _SpectrumInfo.MaxNeutron = 0;
@@ -813,9 +816,9 @@ namespace HHNew.Database
                         }
                         else
                         {
-                            _SpectrumInfo.AvgNeutron = Convert.ToDouble(reader["avg_Neutron"].ToString().Split(' ')[0]);
+                            _SpectrumInfo.AvgNeutron = Convert.ToDouble(reader[joined ? "avgNeutron" : "avg_Neutron"].ToString().Split(' ')[0]);
                             // MaxNeutron is taken from the min_Neutron column.
-                            _SpectrumInfo.MaxNeutron = Convert.ToDouble(reader["min_Neutron"].ToString().Split(' ')[0]);
+                            _SpectrumInfo.MaxNeutron = Convert.ToDouble(reader[joined ? "maxNeutron" : "min_Neutron"].ToString().Split(' ')[0]);
                         }
 
                         _EventLog.SpectrumInfo = _SpectrumInfo; // avg_Neutron, avg_Gamma, max_Neutron, max_Gamma
@@ -824,13 +827,14 @@ namespace HHNew.Database
 
                         EventItemInfo _EventItemInfo = new EventItemInfo();
 
-                        _EventItemInfo.Detector = reader["event_detector"].ToString(); // event_detector
-                        _EventItemInfo.Event_ID = Convert.ToInt32(reader["_id"].ToString()); // _id
+                        _EventItemInfo.Detector = reader[joined ? "detector" : "event_detector"].ToString(); // event_detector
+                        _EventItemInfo.Event_ID = Convert.ToInt32(reader[joined ? "event_id" : "_id"].ToString()); // _id
                         _EventItemInfo.InstrumentModel = "SAM950";  // nothing usage
-                        _EventItemInfo.InstrumentID = reader["instrument_model"].ToString(); // instrument_Model
+                        _EventItemInfo.InstrumentID = reader[joined ? "instrumentModel" : "instrument_model"].ToString(); // instrument_Model
 
-                        string time = reader["begin"].ToString();
-                        string date = reader["date"].ToString();
+                        // The joined layout keeps the date and the time together in dateBegin.
+                        string time = joined ? reader["dateBegin"].ToString().Split('T', ' ').Last() : reader["begin"].ToString();
+                        string date = joined ? reader["dateBegin"].ToString().Split('T', ' ')[0] : reader["date"].ToString();
                         try
                         {
                             // Pads one-digit date and time parts so the combined text parses. For
@@ -874,16 +878,16 @@ namespace HHNew.Database
 
                         // acqtime goes into RealTime and the spectrum's AcqTime, and real_acqtime
                         // goes into LiveTime.
-                        _EventItemInfo.RealTime = double.Parse(reader["acqtime"].ToString()); // acqtime
+                        _EventItemInfo.RealTime = double.Parse(reader[joined ? "realTime" : "acqtime"].ToString()); // acqtime
 
                         _Spectrum.AcqTime = _EventItemInfo.RealTime; // acqtime
 
-                        _EventItemInfo.LiveTime = double.Parse(reader["real_acqtime"].ToString()); // real_acqtime
+                        _EventItemInfo.LiveTime = double.Parse(reader[joined ? "liveTime" : "real_acqtime"].ToString()); // real_acqtime
 
-                        _EventItemInfo.UserName = reader["person_in_charge"].ToString(); // person_in_charge
+                        _EventItemInfo.UserName = reader[joined ? "user" : "person_in_charge"].ToString(); // person_in_charge
                         _EventItemInfo.Location = reader["location"].ToString(); //   location
 
-                        string BackgroundValue = reader["date_bg"].ToString(); // date_bg
+                        string BackgroundValue = reader[joined ? "background_date" : "date_bg"].ToString(); // date_bg
 
                         string Longtitude = reader["longitude"].ToString(); // longitude
                         string Latitude = reader["latitude"].ToString();    // latitude
@@ -896,13 +900,14 @@ namespace HHNew.Database
                         _EventLog.EventInfo = _EventItemInfo;
 
                         // Founded Isotope
-                        string _Isotopes = reader["identification"].ToString(); // isotope, confidence_level, doserate, class
+                        string _Isotopes = reader[joined ? "isotope" : "identification"].ToString(); // isotope, confidence_level, doserate, class
 
                         if (!_Isotopes.Equals(string.Empty))
                         {
                             // Found isotopes are '|'-separated entries, each
-                            // "name;confidence%;dose unit;class". Empty entries are dropped.
-                            string[] _isoSplit = _Isotopes.Trim().Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
+                            // "name;confidence%;dose unit;class". Empty entries are dropped. The
+                            // joined layout gives each part as its own ','-separated list.
+                            string[] _isoSplit = _Isotopes.Trim().Split(new char[] { joined ? ',' : '|' }, StringSplitOptions.RemoveEmptyEntries);
                             try
                             {
 
@@ -911,7 +916,7 @@ namespace HHNew.Database
                                 // before it are kept and the event is still loaded.
                                 for (int i = 0; i < _isoSplit.Length; i++)
                                 {
-                                    string[] _iso_element_split = _isoSplit[i].Trim().Split(';');
+                                    string[] _iso_element_split = joined ? new string[] { _isoSplit[i], reader["confidence_level"].ToString().Split(',')[i], reader["doserate"].ToString().Split(',')[i], reader["class"].ToString().Split(',')[i] } : _isoSplit[i].Trim().Split(';');
                                     FoundIsotope _isoItem = new FoundIsotope();
 
                                     _isoItem.FullName = _iso_element_split[0];
@@ -942,7 +947,7 @@ namespace HHNew.Database
                         }
 
                         // Background
-                        if(BackgroundValue.Equals("") || reader["background"].ToString().Equals(""))
+                        if(BackgroundValue.Equals("") || reader[joined ? "background_spectrum" : "background"].ToString().Equals(""))
                         {
                             // With no background date or spectrum, an empty background of
                             // CHANNELSIZE_3MeV channels is used, so the length check below still
@@ -950,8 +955,8 @@ namespace HHNew.Database
                             _EventLog.Background = new BackgroundInfo(Document.GetInstance().CHANNELSIZE_3MeV);
                         }
                         else {
-                            double[] bg_spectrum = StringMgr.StringToDoubleArrBySplit(reader["background"].ToString(), ';', Document.GetInstance().CHANNELSIZE_3MeV);
-                            string realAcqtime = reader["bgAcqtime"].ToString();
+                            double[] bg_spectrum = StringMgr.StringToDoubleArrBySplit(reader[joined ? "background_spectrum" : "background"].ToString(), ';', Document.GetInstance().CHANNELSIZE_3MeV);
+                            string realAcqtime = reader[joined ? "backgroundAcq" : "bgAcqtime"].ToString();
                             // The single bgAcqtime value is passed for both acquisition-time
                             // arguments.
                             _EventLog.Background = new BackgroundInfo(BackgroundValue, bg_spectrum, realAcqtime, realAcqtime); // date_bg, background
@@ -959,11 +964,11 @@ namespace HHNew.Database
 
                         // 보정 정보
                         // Calibration
-                        if (!reader["cali_a"].ToString().Equals(string.Empty))
+                        if (!reader[joined ? "aValue" : "cali_a"].ToString().Equals(string.Empty))
                         {
-                            double a = Convert.ToDouble(reader["cali_a"].ToString());
-                            double b = Convert.ToDouble(reader["cali_b"].ToString());
-                            double c = Convert.ToDouble(reader["cali_c"].ToString());
+                            double a = Convert.ToDouble(reader[joined ? "aValue" : "cali_a"].ToString());
+                            double b = Convert.ToDouble(reader[joined ? "bValue" : "cali_b"].ToString());
+                            double c = Convert.ToDouble(reader[joined ? "cValue" : "cali_c"].ToString());
                             _EventLog.Calibration = new CalibrationInfo(a, b, c);
                             _EventLog.Spectrum.EnCalib_Quadratic = new FittingData(_EventLog.Calibration.aValue, _EventLog.Calibration.bValue, _EventLog.Calibration.cValue);
                         }
@@ -1060,15 +1065,24 @@ namespace HHNew.Database
         public void updateEventComment(string path, int eventid, string comment)
         {
             path = @"Data Source=" + path;
-            // The row is matched on event_id, the second layout's key column. The comment goes
-            // through a parameter.
+            // The row is matched on event_id, the second layout's key column, or on _id in the
+            // flat layout. The comment goes through a parameter.
             string strQuery = string.Format("update event set comment=@comment where event_id={0}", eventid);
             using (SQLiteConnection conn = new SQLiteConnection(path))
             {
                 conn.Open();
                 SQLiteCommand command = new SQLiteCommand(strQuery, conn);
                 command.Parameters.AddWithValue("@comment", comment);
-                command.ExecuteNonQuery();
+                try
+                {
+                    command.ExecuteNonQuery();
+                }
+                catch (SQLiteException)
+                {
+                    command.CommandText = "update event set comment=@comment where _id=@id";
+                    command.Parameters.AddWithValue("@id", eventid);
+                    command.ExecuteNonQuery();
+                }
             }
         }
         #endregion

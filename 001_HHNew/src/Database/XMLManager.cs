@@ -546,8 +546,7 @@ namespace HHNew.Database
                 }
                 if (nuclideNodes != null && nuclideNodes.Count != 0)
                 {
-                    // These variables are declared outside the loop, so a nuclide without a
-                    // dose-rate or activity element takes the value read for the previous nuclide.
+                    // A nuclide without a dose-rate or activity element gets 0 for it.
                     string nuclideName;
                     double nuclideDoseRate = 0.0;
                     string nuclideActivity = "0";
@@ -555,6 +554,8 @@ namespace HHNew.Database
                     foreach (XmlNode nuclideNode in nuclideNodes)
                     {
                         nuclideName = nuclideNode["NuclideName"].InnerText;
+                        nuclideDoseRate = 0.0;
+                        nuclideActivity = "0";
                         if (nuclideNode["NuclideDoserate"] != null)
                         {
                             string innerText = nuclideNode["NuclideDoserate"].InnerText;

@@ -113,6 +113,7 @@ namespace HHNew.Database.Model
         }
         public BackgroundInfo(DateTime date, double[] chArr, string acqTime, string liveTime)
         {
+            _channel = new double[chArr.Length];
             this.Date = date;
 
             this.Channel = chArr;
@@ -126,6 +127,7 @@ namespace HHNew.Database.Model
         /// </summary>
         public BackgroundInfo(double[] chArr, int acqTime)
         {
+            _channel = new double[chArr.Length];
             this.Channel = chArr;
             this.AcqTime = acqTime;
             this.LiveTime = acqTime;

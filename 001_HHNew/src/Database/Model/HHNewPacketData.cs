@@ -76,8 +76,7 @@ namespace HHNew.Database.Model
         }
 
         /// <summary>
-        /// Keeps the last two readings and always divides their sum by 2. The first reading alone
-        /// gives half its value: 10 gives 5, then 20 gives 15.
+        /// Keeps the last two readings and averages those held: 10 gives 10, then 20 gives 15.
         /// </summary>
         public void SetProbleValue(double value)
         {
@@ -92,7 +91,7 @@ namespace HHNew.Database.Model
             {
                 tValue += gmValues[i];
             }
-            _probe = tValue / 2;
+            _probe = tValue / gmValues.Count;
         }
 
         public double Neutron

@@ -71,7 +71,7 @@ namespace HHNew.Helper.Processor
         {
             string channelData = "";
             spc.ToList().ForEach(t => channelData += t + ";");
-            channelData.TrimEnd(';');
+            channelData = channelData.TrimEnd(';');
             return channelData;
         }
 
@@ -79,12 +79,12 @@ namespace HHNew.Helper.Processor
         {
             string channelData = "";
             spc.ToList().ForEach(t => channelData += t + " ");
-            channelData.TrimEnd(' ');
+            channelData = channelData.TrimEnd(' ');
             return channelData;
         }
 
         /// <summary>
-        /// Writes the first length values last to first: [1, 2, 3] with length 3 gives "3 2 1 ". A
+        /// Writes the first length values last to first: [1, 2, 3] with length 3 gives "3 2 1". A
         /// length larger than the array throws.
         /// </summary>
         public string ArrToSpaceStringReverse(double[] spc, int length)
@@ -94,7 +94,7 @@ namespace HHNew.Helper.Processor
             {
                 channelData += spc[i] + " ";
             }
-            channelData.TrimEnd(' ');
+            channelData = channelData.TrimEnd(' ');
             return channelData;
         }
 
@@ -102,7 +102,7 @@ namespace HHNew.Helper.Processor
         {
             string effi = "";
             enCoeff.Coef.ToList().ForEach(t => effi += t + ";");
-            effi.TrimEnd(';');
+            effi = effi.TrimEnd(';');
             return effi;
         }
 

@@ -22,11 +22,11 @@ namespace HHNew.View.Dialog
             InitializeComponent();
             this.Icon = Helper.Processor.Helper.ToImageSource(ExportXML.Properties.Resources.IDR_MAINFRAME);
 
-            // The preselected index is read before the try, so a missing or non-numeric
-            // CurrentIndex.txt throws out of the constructor instead of showing the message box.
-            int SelectedEventIndex = int.Parse(File.ReadAllText(Path.GetDirectoryName(System.Environment.GetCommandLineArgs()[0]) + @"\CurrentIndex.txt"));
+            // A missing or non-numeric CurrentIndex.txt is reported by the message box below.
+            int SelectedEventIndex = 0;
             try
             {
+                SelectedEventIndex = int.Parse(File.ReadAllText(Path.GetDirectoryName(System.Environment.GetCommandLineArgs()[0]) + @"\CurrentIndex.txt"));
                 String CurrentDBPath = File.ReadAllText(Path.GetDirectoryName(System.Environment.GetCommandLineArgs()[0]) + @"\CurrentDBPath.txt");
                 // An .xml path yields exactly one event, so only index 0 can be preselected; any
                 // other path is treated as a folder holding EventDB.sql.
@@ -81,10 +81,13 @@ namespace HHNew.View.Dialog
         {
             InitializeComponent();
 
-            // The result of this load is discarded, so an empty list still shows no rows and a
-            // null list throws in the loop below.
+            // An empty or null list falls back to the sample database's events.
             if (EventList == null || EventList.Count == 0)
-                Document.GetInstance().loadEventDBList(@"D:\DevUser\Analyzer\Debug\Data\Sample\EventDB.sql");
+            {
+                if (Document.GetInstance() == null)
+                    Document.CreateObjectDocument();
+                EventList = Document.GetInstance().loadEventDBList(@"D:\DevUser\Analyzer\Debug\Data\Sample\EventDB.sql")?.ToList() ?? new List<EventLogData>();
+            }
 
             this.EventList = EventList;
 
@@ -106,6 +109,7 @@ namespace HHNew.View.Dialog
         /// </summary>
         public void setEventList(List<EventLogData> EventList, int SelectedEventIndex)
         {
+            this.EventList = EventList;
             EventList_lv.Items.Clear();
             for (int i = 0; i < EventList.Count; i++)
             {
