@@ -38,6 +38,11 @@ namespace Tests.RendaLin
             Assert.Equal(7, result[7]);
             Assert.Equal(150, result[150], 9);
             Assert.Equal(0, result[170]);
+
+            // A wider window leaves the first channels unsmoothed and still smooths the rest.
+            var wide = AnalysisSpectrum.ft_Smooth(data, 0.0625f, 25f);
+            Assert.Equal(11, wide[11]);
+            Assert.Equal(100, wide[100], 9);
         }
 
         [Fact]
@@ -84,6 +89,10 @@ namespace Tests.RendaLin
             Assert.Equal(0.001, fit.Coef[0], 9);
             Assert.Equal(2, fit.Coef[1], 9);
             Assert.Equal(5, fit.Coef[2], 9);
+
+            // A zero on the diagonal takes the row with the largest magnitude as pivot.
+            var inverse = AnalysisSpectrum.InverseMatrix(new double[3, 3], new double[,] { { 0, 1, 0 }, { -1, 0, 0 }, { 0, 0, 1 } }, 3);
+            Assert.Equal(new double[,] { { 0, -1, 0 }, { 1, 0, 0 }, { 0, 0, 1 } }, inverse);
         }
 
         static Spectrum ThreePeaks()

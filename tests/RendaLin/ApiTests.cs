@@ -7,6 +7,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reactive.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using InTheHand.Net.Sockets;
 using RendaLin.API;
 using RendaLin.API.Ext;
@@ -31,6 +32,13 @@ namespace Tests.RendaLin
 
             Assert.Equal(new byte[] { 1, 2, 3 }, bytes);
             Assert.True(completed);
+
+            // The end of a stream that stays readable completes the sequence too.
+            var open = new MemoryStream(new byte[] { 4 }).ToObservable();
+            var last = new List<byte>();
+            open.Subscribe(last.Add);
+            Assert.True(Task.Run(() => open.Connect()).Wait(TimeSpan.FromSeconds(10)));
+            Assert.Equal(new byte[] { 4 }, last);
         }
 
         [Fact]
@@ -45,6 +53,10 @@ namespace Tests.RendaLin
 
             Assert.Equal(new byte[] { 1, 2 }, chunks[0]);
             Assert.Equal(new byte[] { 3 }, chunks[1]);
+
+            // At the end of a stream that stays readable the sequence completes.
+            var rest = new MemoryStream(new byte[] { 4, 5, 6 }).ToObservable(2).ToList().Timeout(TimeSpan.FromSeconds(10)).Wait();
+            Assert.Equal(new[] { 2, 1 }, rest.Select(c => c.Length));
         }
 
         [Fact]
@@ -67,6 +79,18 @@ namespace Tests.RendaLin
                 Assert.Equal(new byte[] { 7, 8 }, bytes);
                 Assert.True(completed);
             }
+
+            // A peer that closes the connection completes the sequence.
+            var other = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+            other.Connect(IPAddress.Loopback, ((IPEndPoint)listener.LocalEndpoint).Port);
+            using (var peer = listener.AcceptSocket())
+                peer.Send(new byte[] { 9 });
+            var closed = other.ToObservable();
+            var got = new List<byte>();
+            closed.Subscribe(got.Add);
+            Assert.True(Task.Run(() => closed.Connect()).Wait(TimeSpan.FromSeconds(10)));
+            Assert.Equal(new byte[] { 9 }, got);
+            other.Close();
             listener.Stop();
         }
 

@@ -44,7 +44,7 @@ namespace Tests.RendaLin
             var iso = new Isotope { Class = "MED" };
 
             Assert.Equal("0.250uSv/h", iso.SvToString(250, true, true));
-            Assert.Equal("50.00rem/h", iso.SvToString(500, false, false));
+            Assert.Equal("50.00urem/h", iso.SvToString(500, false, false));
             Assert.Equal("1.00Sv/h", iso.SvToString(1e9, true, true));
             Assert.Equal("1.00Sv/h", iso.SvToString(1e9, false, true));
             Assert.Equal(IsotopeClass.MED, iso.IsoClassEnum);

@@ -58,18 +58,20 @@ namespace RendaLin.API
             {
                 CnntStatus = ConnectStatusEnum.Searching;
 
-                var bl = new BluetoothClient();
+                using (var bl = new BluetoothClient())
+                {
+                    var bdiList = bl.DiscoverDevices(10,false,false,true);
+                    CnntStatus = ConnectStatusEnum.NotConnected;
 
-                var bdiList = bl.DiscoverDevices(10,false,false,true);
-                CnntStatus = ConnectStatusEnum.NotConnected;
-
-                return bdiList;
+                    return bdiList;
+                }
             }
         }
 
-        public async void SearchBluetoothDevice()
+        public async Task<IEnumerable<BluetoothDeviceInfo>> SearchBluetoothDevice()
         {
             var r = await Task.Factory.StartNew(() => GetDeviceList);
+            return r;
         }
 
         /// <summary>

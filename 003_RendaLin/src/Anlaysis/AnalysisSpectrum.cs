@@ -75,7 +75,8 @@ namespace RendaLin.Anlaysis
                         avg = 0;
                         var Window_Size = (int)Math.Ceiling(aval * i + bval);
 
-                        if (Window_Size <= 0)
+                        // A window that would reach below channel 0 leaves the channel unsmoothed.
+                        if (Window_Size <= 0 || Window_Size / 2 > i)
                             result[i] = Data[i];
                         else
                         {
@@ -422,9 +423,8 @@ namespace RendaLin.Anlaysis
                 Index = k;
                 for (int i = k + 1; i < n; i++)
                 {
-                    // Pivot choice compares signed values, not magnitudes, and a zero pivot gives
-                    // infinities or NaN instead of an error.
-                    if (M[i, k] > M[Index, k])
+                    // The row with the largest magnitude in column k becomes the pivot.
+                    if (Math.Abs(M[i, k]) > Math.Abs(M[Index, k]))
                         Index = i;
                 }
 

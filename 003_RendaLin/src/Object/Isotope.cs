@@ -232,8 +232,9 @@ namespace RendaLin.Object
         }
 
         /// <summary>
-        /// Input is in nSv/h. With IsSvUnit false the value is multiplied by 100 and the suffix
-        /// becomes rem/h; for example 500 nSv/h gives 50000, shown as "50.00rem/h".
+        /// Input is in nSv/h. With IsSvUnit false the value is multiplied by 100 and the unit
+        /// becomes rem/h with the same prefix; for example 500 nSv/h gives 50000, shown as
+        /// "50.00urem/h".
         /// </summary>
         public String SvToString(double nSv, bool point, bool IsSvUnit)
         {
@@ -295,7 +296,7 @@ namespace RendaLin.Object
 
             if (IsSvUnit == false)
             {
-                doseUnit = "rem/h";
+                doseUnit = doseUnit.Replace("Sv", "rem");
             }
 
             String s;

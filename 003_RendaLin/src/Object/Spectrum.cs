@@ -76,11 +76,12 @@ namespace RendaLin.Object
         }
 
         /// <summary>
-        /// Same rules as addition; counts can go negative, and so can AcqTime.
+        /// Same rules as addition, but a null left operand gives the right one negated; counts can
+        /// go negative, and so can AcqTime.
         /// </summary>
         public static Spectrum operator -(Spectrum spc1, Spectrum spc2)
         {
-            if (spc1 == null) return spc2;
+            if (spc1 == null) return new Spectrum(spc2.ChannelSize) - spc2;
             else if (!(spc1.ChannelSize == spc2.ChannelSize)) return null;
 
             int iSize = spc2.ChannelSize;

@@ -9,8 +9,9 @@ namespace RendaLin.API.Ext
     public static class SocketToStreamObservableExt
     {
         /// <summary>
-        /// Reads one byte per blocking Receive until the socket reports disconnected. Nothing runs
-        /// until Connect is called, and the reading loop runs on the subscribing thread.
+        /// Reads one byte per blocking Receive until the socket reports disconnected or the peer
+        /// closes the connection. Nothing runs until Connect is called, and the reading loop runs
+        /// on the subscribing thread.
         /// </summary>
         public static IConnectableObservable<byte> ToObservable(this Socket stream)
         {
@@ -22,9 +23,10 @@ namespace RendaLin.API.Ext
                       while (stream.Connected)
                       {
                           var buffer = new byte[1];
-                          // A zero-byte receive is skipped without ending the loop.
-                          if (stream.Receive(buffer) == buffer.Length)
-                              el.OnNext(buffer.First());
+                          // A zero-byte receive means the peer closed the connection.
+                          if (stream.Receive(buffer) != buffer.Length)
+                              break;
+                          el.OnNext(buffer.First());
                       }
                   }
                   catch (Exception ex)

@@ -10,7 +10,7 @@ namespace RendaLin.API.Ext
     {
         /// <summary>
         /// Same as the socket version, using CanRead as the loop condition. A read returning 0 at
-        /// end of stream does not end the loop while CanRead stays true.
+        /// end of stream ends the loop too.
         /// </summary>
         public static IConnectableObservable<byte> ToObservable(this Stream stream)
         {
@@ -22,8 +22,9 @@ namespace RendaLin.API.Ext
                       while (stream.CanRead)
                       {
                           var buffer = new byte[1];
-                          if (stream.Read(buffer, 0, buffer.Length) == buffer.Length)
-                              el.OnNext(buffer.First());
+                          if (stream.Read(buffer, 0, buffer.Length) != buffer.Length)
+                              break;
+                          el.OnNext(buffer.First());
                       }
                   }
                   catch (Exception ex)
@@ -40,18 +41,20 @@ namespace RendaLin.API.Ext
 
         /// <summary>
         /// One buffer is shared by every read, but each chunk is copied out with ToArray, so
-        /// emitted arrays stay independent. A zero-byte read yields an empty array and keeps
-        /// looping while CanRead is true.
+        /// emitted arrays stay independent. A zero-byte read at end of stream ends the sequence.
         /// </summary>
         public static IObservable<byte[]> ToObservable(this Stream stream, int bufferSize)
         {
             var buffer = new byte[bufferSize];
+            var ended = false;
             var asyncRead = Observable.FromAsyncPattern<byte[], int, int, int>(stream.BeginRead, stream.EndRead);
 
             return Observable
-              .While(() => stream.CanRead,
+              .While(() => !ended && stream.CanRead,
                      Observable
                         .Defer(() => asyncRead(buffer, 0, bufferSize))
+                        .Do(readBytes => ended = readBytes == 0)
+                        .Where(readBytes => readBytes > 0)
                         .Select(readBytes => buffer.Take(readBytes).ToArray()));
         }
     }
