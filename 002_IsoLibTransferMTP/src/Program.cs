@@ -6,7 +6,7 @@ using PortableDevices;
 namespace IsoLibTransferMTP
 {
     /// <summary>
-    /// Exit codes: 0 success, 1 no matching device, 2 transfer failure.
+    /// Exit codes: 0 success, 1 no matching device, 2 device enumeration or transfer failure.
     /// </summary>
     class Program
     {
@@ -26,7 +26,9 @@ namespace IsoLibTransferMTP
             }
             catch (Exception exception)
             {
-
+                Console.WriteLine(exception.Message);
+                Console.WriteLine("Fail.");
+                Environment.Exit(FAIL);
             }
 
             if (devices.Count == 0)
