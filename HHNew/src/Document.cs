@@ -198,8 +198,7 @@ namespace HHNew
         }
         public bool saveEventXML(EventLog data, string path)
         {
-            bool result = XmlMgr.saveEventLogXML(data, path);
-            return result;
+            return XmlMgr.saveEventLogXML(data, path);
         }
         /// <summary>
         /// Packs each event into its own XML entry in one zip and writes it to path, replacing any

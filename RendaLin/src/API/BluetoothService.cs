@@ -70,8 +70,7 @@ namespace RendaLin.API
 
         public async Task<IEnumerable<BluetoothDeviceInfo>> SearchBluetoothDevice()
         {
-            var r = await Task.Factory.StartNew(() => GetDeviceList);
-            return r;
+            return await Task.Factory.StartNew(() => GetDeviceList);
         }
 
         /// <summary>
@@ -194,11 +193,11 @@ namespace RendaLin.API
         {
             int v1, v2, v3;
 
-            v1 = (int)(buf[0] & 0xFF);
-            v2 = (int)(buf[1] & 0xFF);
-            v3 = (int)(buf[2] & 0xFF);
+            v1 = buf[0] & 0xFF;
+            v2 = buf[1] & 0xFF;
+            v3 = buf[2] & 0xFF;
 
-            return (UInt16)v1 * Math.Pow(2, 16) + ((UInt16)v2 * Math.Pow(2, 8) + (UInt16)v3);
+            return v1 * Math.Pow(2, 16) + (v2 * Math.Pow(2, 8) + v3);
         }
 
         protected abstract void RecvPacket();

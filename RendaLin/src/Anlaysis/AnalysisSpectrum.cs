@@ -293,7 +293,7 @@ namespace RendaLin.Anlaysis
             if (!(peaks[0] != 0 && peaks[1] != 0) || peaks[2] == 0)
                 return Spc.EnCalib_Quadratic;
 
-            var _fittingdata = NcMath.CurveFittingFactory.QuadraticFitting(
+            return NcMath.CurveFittingFactory.QuadraticFitting(
               new AxisPoint()
               {
                   Y = engCalPointList[0, 0],
@@ -309,8 +309,6 @@ namespace RendaLin.Anlaysis
                   Y = engCalPointList[2, 0],
                   X = peaks[2],
               });
-
-            return _fittingdata;
         }
 
         /// <summary>
@@ -410,9 +408,9 @@ namespace RendaLin.Anlaysis
                 {
 
                     if (i == (j % n))
-                        M[i, j] = (double)1;
+                        M[i, j] = 1;
                     else
-                        M[i, j] = (double)0;
+                        M[i, j] = 0;
                 }
             }
             // This only sets a 1 that the identity loop above has already written.

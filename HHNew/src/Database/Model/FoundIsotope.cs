@@ -79,7 +79,7 @@ namespace HHNew.Database.Model
         /// </summary>
         public Isotope getIsotope()
         {
-            Isotope isotope = new Isotope
+            return new Isotope
             {
                 IsoName = FullName,
                 Class = Class,
@@ -88,8 +88,6 @@ namespace HHNew.Database.Model
                 Confidence_Level = ConfidenceLevel,
                 
             };
-
-            return isotope;
         }
     }
 }

@@ -76,7 +76,7 @@ namespace HHNew.Database.Model
                 if (this.AcqTime == 0)
                     return 0;
 
-                return (double)this.TotalCount / this.AcqTime;
+                return this.TotalCount / this.AcqTime;
             }
         }
     }

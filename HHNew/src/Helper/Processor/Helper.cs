@@ -10,12 +10,10 @@ namespace HHNew.Helper.Processor
         {
             // The empty rect converts the whole icon; the image reads the handle at this call, so
             // the icon must still be alive here.
-            ImageSource imageSource = Imaging.CreateBitmapSourceFromHIcon(
+            return Imaging.CreateBitmapSourceFromHIcon(
                 icon.Handle,
                 System.Windows.Int32Rect.Empty,
                 BitmapSizeOptions.FromEmptyOptions());
-
-            return imageSource;
         }
     }
 }

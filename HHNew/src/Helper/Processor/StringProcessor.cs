@@ -52,19 +52,16 @@ namespace HHNew.Helper.Processor
             // Strips the trailing separator first so the final empty field does not reach
             // double.Parse. Example: "1;2;" gives [1, 2]. An empty string still throws.
             data = data.TrimEnd(every);
-            double[] defaultArr = new double[length];
 
             var list = data.Split(every).ToList<string>();
-            var parsedResult = list.ConvertAll(el => double.Parse(el)).ToArray();
-            return parsedResult;
+            return list.ConvertAll(el => double.Parse(el)).ToArray();
         }
 
         public double[] StringToDoubleArrBySplit(string data, char every)
         {
             data = data.TrimEnd(every);
             var list = data.Split(every).ToList<string>();
-            var result = list.ConvertAll(el => double.Parse(el)).ToArray();
-            return result;
+            return list.ConvertAll(el => double.Parse(el)).ToArray();
         }
 
         public string ArrToSemiColonString(double[] spc)

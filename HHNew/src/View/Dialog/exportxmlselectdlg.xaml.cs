@@ -170,7 +170,7 @@ namespace HHNew.View.Dialog
                 // failure.
                 if (!Dlg.FileName.Contains(".spe") && TempEventList.Count > 0)
                 {
-                    bReuslt = Document.GetInstance().saveEventXML(TempEventList, Dlg.FileName.ToString());
+                    bReuslt = Document.GetInstance().saveEventXML(TempEventList, Dlg.FileName);
                 }
             }
 
