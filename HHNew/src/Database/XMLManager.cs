@@ -367,9 +367,9 @@ namespace HHNew.Database
                 string modelName = string.Empty;
                 string instrumentId = string.Empty;
                 string startDateTime = string.Empty;
-                // Spectra are read into 1024 channels (0x400). Arrays start zero-filled so a
+                // Spectra are read into the default 1024 channels. Arrays start zero-filled so a
                 // missing ChannelData still gives a full-length spectrum.
-                int channelCount = 0x400;
+                int channelCount = RendaLin.Object.Spectrum.DEFAULT_SPECTRUM_SIZE;
                 if (instrumentInfoNode["RadInstrumentManufacturerName"] != null)
                 {
                     manufacturer = instrumentInfoNode["RadInstrumentManufacturerName"].InnerText;

@@ -147,7 +147,7 @@ namespace HHNew.Database.Model
             // must be at least as long.
             set
             {
-                if (value.Length < 1024)
+                if (value.Length < RendaLin.Object.Spectrum.DEFAULT_SPECTRUM_SIZE)
                 {
                     for (int i = 0; i < value.Length; i++)
                     {
