@@ -163,10 +163,10 @@ namespace HHNew
         /// </summary>
         public bool updateProgramSetting(ProgramSetting data)//프로그램 설정 변경시 호출
         {
-            var retrunMsg = XmlMgr.updateSystemDataXML(data);
-            if(retrunMsg)
+            var saved = XmlMgr.updateSystemDataXML(data);
+            if(saved)
                 SystemSetting = data;
-            return retrunMsg;
+            return saved;
         }
         // Recalibration값 저장 하면서 메모리에도 저장
         public bool saveRecalibration(RecalibrationSetting Data)

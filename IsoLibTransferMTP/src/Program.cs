@@ -46,21 +46,21 @@ namespace IsoLibTransferMTP
                 {
                     device = devices[i];
                     device.Connect();
-                    bool isRoad = false;
+                    bool hasSamFolder = false;
                     try
                     {
-                        var nLvFold = devices[i].GetContents();
+                        var contents = devices[i].GetContents();
                         // Only the first storage object on the device is searched, and only its
                         // top level; a device with no storage throws here, and the catch treats
                         // that as not matching.
-                        for (int j = 0; j < ((PortableDeviceFolder)nLvFold.Files[0]).Files.Count; j++)
+                        for (int j = 0; j < ((PortableDeviceFolder)contents.Files[0]).Files.Count; j++)
                         {
                             // A device qualifies only if its first storage holds a folder named
                             // exactly SAM (case-sensitive); the first qualifying USB device stays
                             // connected and ends the search.
-                            if (((PortableDeviceFolder)nLvFold.Files[0]).Files[j].Name.Equals("SAM"))
+                            if (((PortableDeviceFolder)contents.Files[0]).Files[j].Name.Equals("SAM"))
                             {
-                                isRoad = true;
+                                hasSamFolder = true;
                                 break;
                             }
                         }
@@ -68,7 +68,7 @@ namespace IsoLibTransferMTP
                     catch (Exception eDevice)
                     {
                     }
-                    if (isRoad)
+                    if (hasSamFolder)
                     {
                         break;
                     }
@@ -87,16 +87,16 @@ namespace IsoLibTransferMTP
             Console.WriteLine("---------------------------------");
             try
             {
-                var nPSD = device.GetContents();
+                var contents = device.GetContents();
 
                 // First throws when SAM_Lib is missing, which lands in the failure handler and
                 // exits with FAIL.
-                var nPSDLib = ((PortableDeviceFolder)nPSD.Files[0])
+                var libraryFolder = ((PortableDeviceFolder)contents.Files[0])
                     .Files.Where(r => r.Name.Equals("SAM_Lib"))
                     .First() as PortableDeviceFolder;
 
                 //Delete
-                foreach (var item in nPSDLib.Files)
+                foreach (var item in libraryFolder.Files)
                 {
                 	// Every entry is cast to a file, so a subfolder inside SAM_Lib throws and
                 	// aborts the run before anything new is copied.
@@ -114,12 +114,12 @@ namespace IsoLibTransferMTP
                 	// The script is copied next to the executable first and sent from there, then
                 	// the local copy is removed.
                 	System.IO.File.Copy(sourceTransferFragment, destTransferFragment, true);
-                	device.TransferContentToDevice( destTransferFragment, nPSDLib.Id );
+                	device.TransferContentToDevice( destTransferFragment, libraryFolder.Id );
                 	System.IO.File.Delete( destTransferFragment );
                 	
                 	//Transfer Ver
                 	destTransferFragment = AppDomain.CurrentDomain.BaseDirectory.Replace("MTP_Transfer" + Path.DirectorySeparatorChar, "DB_Version.txt");
-                	device.TransferContentToDevice( destTransferFragment, nPSDLib.Id );
+                	device.TransferContentToDevice( destTransferFragment, libraryFolder.Id );
                 	
                 	//Transfer HelpVideo
                 	try 
@@ -129,7 +129,7 @@ namespace IsoLibTransferMTP
                 		string[] filePath = Directory.GetFiles( AppDomain.CurrentDomain.BaseDirectory.Replace("MTP_Transfer" + Path.DirectorySeparatorChar, "HelpVideo") );
 		                for (int i = 0; i < filePath.Length; i++)
 		                {
-		                    device.TransferContentToDevice( filePath[i], nPSDLib.Id );
+		                    device.TransferContentToDevice( filePath[i], libraryFolder.Id );
 		                }
                 	}
                 	catch(Exception)

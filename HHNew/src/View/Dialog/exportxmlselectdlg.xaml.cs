@@ -163,18 +163,18 @@ namespace HHNew.View.Dialog
             Dlg.DefaultExt = "zip";
             Dlg.AddExtension = true;
 
-             bool bReuslt = false;
+             bool bResult = false;
             if (Dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 // An .spe name or an empty selection skips saving, so both are reported as
                 // failure.
                 if (!Dlg.FileName.Contains(".spe") && TempEventList.Count > 0)
                 {
-                    bReuslt = Document.GetInstance().saveEventXML(TempEventList, Dlg.FileName);
+                    bResult = Document.GetInstance().saveEventXML(TempEventList, Dlg.FileName);
                 }
             }
 
-            if(bReuslt)
+            if(bResult)
                 System.Windows.MessageBox.Show("Complete!", "Result", MessageBoxButton.OK, MessageBoxImage.Information, MessageBoxResult.OK);
             else
                 System.Windows.MessageBox.Show("Failure!", "Result", MessageBoxButton.OK, MessageBoxImage.Warning, MessageBoxResult.OK);
